@@ -134,7 +134,7 @@ namespace DocDiff
             }
         }
 
-        public void ShowCommonWords(EvaluationOptions opts)
+        public void ShowCommonWords(EvaluationOptions opts = null)
         {
             foreach (Sentence sentence in this.sentences)
             {

@@ -39,7 +39,7 @@ namespace DocDiff
             XWPFParagraph CreateParagraph();
         }
 
-        public DocxDocumentBuilder(Document doc)
+        public DocxDocumentBuilder(iTextSimilarity.Document doc)
         {
             m_doc = doc;
         }
@@ -47,7 +47,7 @@ namespace DocDiff
         /// <summary>
         /// index selects the comparison bit. Index 2 gives a mask of 4.
         /// </summary>
-        public DocxDocumentBuilder(Document doc, int index)
+        public DocxDocumentBuilder(iTextSimilarity.Document doc, int index)
         {
             m_doc = doc;
             m_setBit = 1UL;

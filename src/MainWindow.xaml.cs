@@ -20,6 +20,7 @@ using NPOI.XWPF.UserModel;
 
 using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
 using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
+using TextAlignment = System.Windows.TextAlignment;
 
 namespace DocDiff
 {
