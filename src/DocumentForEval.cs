@@ -1,6 +1,7 @@
 using iTextSimilarity;
 using System.ComponentModel;
 using System.Windows.Documents;
+using System.Windows.Input;
 
 namespace DocDiff
 {
@@ -99,7 +100,7 @@ namespace DocDiff
             this.Words = 0;
             this.CommonWords = 0;
         }
-        public void ToFlowDocument(FlowDocument flowDoc)
+        public void ToFlowDocument(FlowDocument flowDoc, MouseButtonEventHandler click, MouseButtonEventHandler rightClick)
         {
             bool isHeading = false;
             // Blocks.Clear discards the old spans, so a remembered selection would point at a span
@@ -124,6 +125,8 @@ namespace DocDiff
                 SentenceSpan span = new SentenceSpan(sentence);
                 span.SetSpanStyle();
                 span.Para = para;
+                span.MouseLeftButtonDown += click;
+                span.MouseRightButtonDown += rightClick;
                 para.Inlines.Add(span);
                 // A carry return always opens a fresh paragraph, so the last block can be empty.
                 if (sentence.carryReturn)

@@ -226,12 +226,12 @@ namespace DocDiff
 				{
 					if (m_doc != null) {
 						m_doc.SelectedSpan = null;
-						m_doc.ToFlowDocument(EvaluatedDoc);
+						m_doc.ToFlowDocument(EvaluatedDoc, EvaluatedSpan_Click, EvaluatedSpan_RightClick);
 						m_doc.ShowCommonWords();
 					}
 					if (m_compared != null) {
 						m_compared.SelectedSpan = null;
-						m_compared.ToFlowDocument(OriginalDoc);
+						m_compared.ToFlowDocument(OriginalDoc, OriginalSpan_Click, OriginalSpan_RightClick);
 						m_compared.ShowCommonWords();
 					}
 					ClearSentenceSES();
@@ -293,7 +293,7 @@ namespace DocDiff
 			ResultPrompt.Text = Properties.Resources.NoResult;
 			PercentagePrompt.Text = "??%";
 			EvaluatedFileName.Text = string.Format(Properties.Resources.ContentOfFmt, m_doc.FileName);
-			m_doc.ToFlowDocument(this.EvaluatedDoc);
+			m_doc.ToFlowDocument(this.EvaluatedDoc, EvaluatedSpan_Click, EvaluatedSpan_RightClick);
 
 			// A new evaluated document makes the old pairing meaningless, so the other side is
 			// reset and redrawn.
@@ -327,7 +327,7 @@ namespace DocDiff
 			ResultPrompt.Text = Properties.Resources.NoResult;
 			PercentagePrompt.Text = "??%";
 			EvaluatedFileName.Text = string.Format(Properties.Resources.ContentOfFmt, Properties.Resources.PastedText);
-			m_doc.ToFlowDocument(this.EvaluatedDoc);
+			m_doc.ToFlowDocument(this.EvaluatedDoc, EvaluatedSpan_Click, EvaluatedSpan_RightClick);
 
 			if (m_compared != null) {
 				m_compared.ResetDocumentStatus();
@@ -384,7 +384,7 @@ namespace DocDiff
 			ResultPrompt.Text = Properties.Resources.NoResult;
 			PercentagePrompt.Text = "??%";
 			OriginalFileName.Text = string.Format(Properties.Resources.ContentOfFmt, m_compared.FileName);
-			m_compared.ToFlowDocument(this.OriginalDoc);
+			m_compared.ToFlowDocument(this.OriginalDoc, OriginalSpan_Click, OriginalSpan_RightClick);
 
 			// Same as for the evaluated side: the pairing with the old original no longer applies.
 			if (m_doc != null) {
