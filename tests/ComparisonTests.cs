@@ -32,6 +32,18 @@ public class ComparisonTests
         compared.Percentage = pct;
     }
 
+    /// <summary>
+    /// The two sample texts loaded and compared under default options.
+    /// </summary>
+    static (DocumentForEval doc, DocumentForEval compared, EvaluationOptions opts) CompareSamples()
+    {
+        var opts = new EvaluationOptions();
+        var doc = Load(Evaluated, opts);
+        var compared = Load(Original, opts);
+        Compare(doc, compared, opts);
+        return (doc, compared, opts);
+    }
+
     static Token Find(iTextSimilarity.Document doc, string word)
     {
         return doc.sentences.SelectMany(s => s.tokens).First(t => t.str == word);
@@ -40,11 +52,7 @@ public class ComparisonTests
     [Fact]
     public void Compare_MarksSharedWordsOnBothSidesAndGivesThePercentage()
     {
-        var opts = new EvaluationOptions();
-        var doc = Load(Evaluated, opts);
-        var compared = Load(Original, opts);
-
-        Compare(doc, compared, opts);
+        var (doc, compared, opts) = CompareSamples();
 
         Assert.Equal(14, doc.Words);
         Assert.Equal(7, doc.CommonWords);
@@ -58,11 +66,7 @@ public class ComparisonTests
     [Fact]
     public void ClickedSentence_HasItsPairAndTheEditScriptFromTheOriginal()
     {
-        var opts = new EvaluationOptions();
-        var doc = Load(Evaluated, opts);
-        var compared = Load(Original, opts);
-
-        Compare(doc, compared, opts);
+        var (doc, compared, opts) = CompareSamples();
 
         var sentence = doc.sentences[0];
         Assert.Same(compared.sentences[0], sentence.similarTo[opts.DocIndex]);
@@ -133,10 +137,7 @@ public class ComparisonTests
     [Fact]
     public void HtmlReport_ShowsTheResultLinksThePairAndMarksSharedWordsRed()
     {
-        var opts = new EvaluationOptions();
-        var doc = Load(Evaluated, opts);
-        var compared = Load(Original, opts);
-        Compare(doc, compared, opts);
+        var (doc, compared, opts) = CompareSamples();
 
         var html = new CompareTableHtmlBuilder(compared, doc, opts.DocIndex).ToString();
 
@@ -150,10 +151,7 @@ public class ComparisonTests
     [Fact]
     public void DocxReport_ColoursTheSharedWordsRedInTheTableCell()
     {
-        var opts = new EvaluationOptions();
-        var doc = Load(Evaluated, opts);
-        var compared = Load(Original, opts);
-        Compare(doc, compared, opts);
+        var (doc, compared, opts) = CompareSamples();
 
         var docx = new XWPFDocument();
         var table = docx.CreateTable(2, 2);
