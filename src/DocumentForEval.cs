@@ -155,9 +155,12 @@ namespace DocDiff
             foreach (var sentence in this.sentences)
             {
                 sentence.copiedby = null;
-                // All 64 SES slots are cleared, so SES must hold at least 64 entries.
+                // All 64 SES and similarTo slots are cleared, so both must hold at least 64 entries.
                 for (int ht = 0; ht < 64; ht++)
+                {
                     sentence.SES[ht] = null;
+                    sentence.similarTo[ht] = null;
+                }
                 if (sentence.visualObj is SentenceSpan span)
                 {
                     foreach (var token in sentence.tokens)
