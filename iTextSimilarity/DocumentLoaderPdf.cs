@@ -28,7 +28,14 @@ namespace iTextSimilarity
                 using (PdfDocument pdf = PdfDocument.Open(path, new ParsingOptions { Password = password }))
                 {
                     foreach (var page in pdf.GetPages())
-                        builder.AppendLine(ContentOrderTextExtractor.GetText(page));
+                    {
+                        // GetText leaves an empty line where a paragraph likely ends. The printed
+                        // lines within a paragraph are joined, so a wrapped sentence stays whole
+                        // and a wrapped line is not taken for a heading.
+                        string text = ContentOrderTextExtractor.GetText(page, true).Replace("\r\n", "\n");
+                        foreach (string paragraph in text.Split(new[] { "\n\n" }, StringSplitOptions.None))
+                            builder.AppendLine(paragraph.Replace('\n', ' ')).AppendLine();
+                    }
                 }
                 doc.ParseText(builder.ToString());
                 return true;

@@ -5,6 +5,10 @@ using System.Text;
 using DocDiff;
 using iTextSimilarity;
 using NPOI.POIFS.FileSystem;
+using UglyToad.PdfPig.Content;
+using UglyToad.PdfPig.Core;
+using UglyToad.PdfPig.Fonts.Standard14Fonts;
+using UglyToad.PdfPig.Writer;
 using Xunit;
 
 /// <summary>
@@ -92,6 +96,26 @@ public class LoaderTests
         Assert.True(DocumentLoaderPdf.LoadFile(doc, "data/sample.pdf", string.Empty), DocumentLoaderPdf.LastError);
         Assert.Equal(SampleSentences, Texts(doc));
         Assert.False(DocumentLoaderPdf.BadPasswordError);
+    }
+
+    [Fact]
+    public void Pdf_JoinsTheWrappedLinesOfAParagraph()
+    {
+        var builder = new PdfDocumentBuilder();
+        var page = builder.AddPage(PageSize.A4);
+        var font = builder.AddStandard14Font(Standard14Font.Helvetica);
+        string[] lines = { "Mills on the River", "", "The old mill stood by", "the river for a hundred", "years. Its wheel turned", "every day." };
+        for (int i = 0; i < lines.Length; i++)
+            if (lines[i].Length > 0)
+                page.AddText(lines[i], 12, new PdfPoint(50, 780 - 14 * i), font);
+        string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+        File.WriteAllBytes(path, builder.Build());
+        var doc = new DocumentForEval();
+        Assert.True(DocumentLoaderPdf.LoadFile(doc, path, string.Empty), DocumentLoaderPdf.LastError);
+        File.Delete(path);
+
+        Assert.Equal(new[] { "Mills on the River", "The old mill stood by the river for a hundred years.", "Its wheel turned every day." }, Texts(doc));
+        Assert.Equal(new[] { true, false, false }, doc.sentences.Select(s => s.isHeading));
     }
 
     [Fact]
