@@ -809,9 +809,9 @@ namespace DocDiff
 					builder2.ToXWPFDocument(docxCell);
 
 					try {
-						var fs = File.Create(dialog.FileName);
-						docx.Write(fs);
-						fs.Close();
+						using (var fs = File.Create(dialog.FileName)) {
+							docx.Write(fs);
+						}
 					}
 					catch (Exception ex) {
 						MessageBox.Show(ex.Message, Properties.Resources.SaveDocxIndividual);
