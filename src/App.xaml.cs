@@ -17,7 +17,7 @@ namespace DocDiff
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
-            var args = System.Environment.GetCommandLineArgs();
+            var args = Environment.GetCommandLineArgs();
             // Index 0 is the executable path. Option matching is case-sensitive, and any argument
             // that is not an option is taken as a file path.
             for (var i = 1; i < args.Length; i++)
@@ -93,7 +93,7 @@ namespace DocDiff
                 // protected files.
                 if (!DocumentLoaderPdf.LoadFile(doc, pathName, string.Empty))
                 {
-                    var fileName = System.IO.Path.GetFileName(pathName);
+                    var fileName = Path.GetFileName(pathName);
                     // On a failure that is not a password error, doc is set to null so the check
                     // below shows LastError.
                     if (!DocumentLoaderPdf.BadPasswordError)

@@ -78,7 +78,7 @@ namespace DocDiff
 				m_userAgreed = true;
 			}
 
-			System.Windows.Documents.Paragraph para;
+			Paragraph para;
 			Run run;
 
 			para = new Paragraph();
@@ -682,7 +682,7 @@ namespace DocDiff
 			var evaluator = new SimilarityEvaluator(m_opts);
 			// The compared document goes first and the evaluated one second. The returned count of
 			// common words is then copied to both documents, so both sides show the same figures.
-			m_doc.CommonWords = evaluator.Evaluate(m_compared, m_doc);;
+			m_doc.CommonWords = evaluator.Evaluate(m_compared, m_doc);
 			// Integer percentage, truncated rather than rounded: 567 common words out of 1234
 			// gives 56700 / 1234 = 45. A document with no counted words shows 0 instead of
 			// dividing by zero.
@@ -758,8 +758,8 @@ namespace DocDiff
 					// Page size is in twentieths of a point. A4 landscape at 842 x 595 pt becomes
 					// 16840 x 11900. Width is larger than height, which matches the landscape
 					// orientation.
-					sectPr.pgSz.w = (ulong)842.0 * 20;
-					sectPr.pgSz.h = (ulong)595.0 * 20;
+					sectPr.pgSz.w = 842 * 20;
+					sectPr.pgSz.h = 595 * 20;
 					docx.Document.body.sectPr = sectPr;
 
 					// Calculate table column width (width of a half of A4 landscape)
@@ -846,7 +846,7 @@ namespace DocDiff
 				Process.Start(Properties.Resources.HelpUrl);
 			}
 			catch (Exception ex) {
-				System.Windows.MessageBox.Show(ex.Message);
+				MessageBox.Show(ex.Message);
 			}
 		}
 	}
