@@ -1,4 +1,3 @@
-using System.CodeDom.Compiler;
 using System.Windows;
 
 namespace DocDiff

@@ -1,5 +1,4 @@
 using iTextSimilarity;
-using System.CodeDom.Compiler;
 using System.Windows;
 
 namespace DocDiff
