@@ -64,14 +64,14 @@ namespace DocDiff
 
             // Element ids are this prefix plus SenID. A link scrolls the opposite pane, so the
             // container named here is the other side's div.
-            string m_Prefix = "par";
-            string m_otherPrefix = "orig";
-            string m_Div = "orig_div";
+            string prefix = "par";
+            string otherPrefix = "orig";
+            string otherDiv = "orig_div";
             if (focusedOnOrig)
             {
-                m_Prefix = "orig";
-                m_otherPrefix = "par";
-                m_Div = "par_div";
+                prefix = "orig";
+                otherPrefix = "par";
+                otherDiv = "par_div";
             }
 
             foreach (Sentence sen in doc.sentences)
@@ -163,7 +163,7 @@ namespace DocDiff
                 if (sen.tokens.Count > 0)
                 {
                     Sentence targetSen = null;
-                    bool isRemoved = false;
+                    bool hasCommon = false;
 
                     // The evaluated side links through similarTo at this comparison's index. The
                     // source side links through copiedby.
@@ -180,8 +180,8 @@ namespace DocDiff
 
                     if (targetSen != null)
                     {
-                        string tagfrom = m_Prefix + sen.SenID;
-                        string tagto = m_otherPrefix + targetSen.SenID;
+                        string tagfrom = prefix + sen.SenID;
+                        string tagto = otherPrefix + targetSen.SenID;
                         builder.Append("<a id='");
                         builder.Append(tagfrom);
                         builder.Append("' name='");
@@ -191,7 +191,7 @@ namespace DocDiff
                         builder.Append("', '");
                         builder.Append(tagto);
                         builder.Append("', '");
-                        builder.Append(m_Div);
+                        builder.Append(otherDiv);
                         builder.Append("')\">");
                     }
 
@@ -201,18 +201,18 @@ namespace DocDiff
                         // first flagged token and closes on the first unflagged one.
                         if ((tok.commonFlag & m_setBit) != 0)
                         {
-                            if (!isRemoved)
+                            if (!hasCommon)
                             {
                                 builder.Append("<span style='color:red'>");
-                                isRemoved = true;
+                                hasCommon = true;
                             }
                         }
                         else
                         {
-                            if (isRemoved)
+                            if (hasCommon)
                             {
                                 builder.Append("</span>");
-                                isRemoved = false;
+                                hasCommon = false;
                             }
                         }
 
@@ -242,7 +242,7 @@ namespace DocDiff
 
                     // Closes the red span before the anchor, so the span never crosses the </a>
                     // tag.
-                    if (isRemoved)
+                    if (hasCommon)
                         builder.Append("</span>");
 
                     if (targetSen != null)
