@@ -8,7 +8,7 @@ namespace iTextSimilarity
     /// </summary>
     public class Sentence
     {
-        const int MaxComparisons = 64;
+        public const int MaxComparisons = 64;
 
         public List<Token> tokens = new List<Token>();
         public bool isHeading;

@@ -155,11 +155,11 @@ namespace DocDiff
             foreach (var sentence in this.sentences)
             {
                 sentence.copiedby = null;
-                // All 64 SES and similarTo slots are cleared, so both must hold at least 64 entries.
-                for (int ht = 0; ht < 64; ht++)
+                // Every SES and similarTo slot is cleared.
+                for (int index = 0; index < Sentence.MaxComparisons; index++)
                 {
-                    sentence.SES[ht] = null;
-                    sentence.similarTo[ht] = null;
+                    sentence.SES[index] = null;
+                    sentence.similarTo[index] = null;
                 }
                 if (sentence.visualObj is SentenceSpan span)
                 {
