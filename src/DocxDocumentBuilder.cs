@@ -67,7 +67,7 @@ namespace DocDiff
             {
                 StringBuilder builder = new StringBuilder();
                 int fsize = TextSize;
-                string colorIndex = TextColor;
+                string color = TextColor;
                 bool isBold = false;
                 bool isItalic = false;
 
@@ -84,7 +84,7 @@ namespace DocDiff
                 if (sen.isHeading)
                 {
                     fsize = HeadingTextSize;
-                    colorIndex = HeadingTextColor;
+                    color = HeadingTextColor;
                     isBold = true;
                 }
 
@@ -92,7 +92,7 @@ namespace DocDiff
                     isItalic = true;
 
                 if (sen.isReference)
-                    colorIndex = GrayTextColor;
+                    color = GrayTextColor;
 
                 foreach (var tok in sen.tokens)
                 {
@@ -114,13 +114,13 @@ namespace DocDiff
                     {
                         if ((tok.commonFlag & m_setBit) != 0)
                             run.SetColor(CommonTextColor);
-                        else run.SetColor(colorIndex);
+                        else run.SetColor(color);
                     }
                     else
                     {
                         if (tok.commonFlag != 0)
                             run.SetColor(CommonTextColor);
-                        else run.SetColor(colorIndex);
+                        else run.SetColor(color);
                     }
 
                     // The last token's line break is skipped. The sentence-level check then

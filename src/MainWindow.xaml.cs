@@ -606,8 +606,7 @@ namespace DocDiff
 		/// </summary>
 		private void IgnoreQuoteCheckBox_CheckChanged(object sender, RoutedEventArgs e)
 		{
-			var check = this.IgnoreQuoteCheckBox;
-			if (check.IsChecked == true)
+			if (IgnoreQuoteCheckBox.IsChecked == true)
 			{
 				m_opts.IgnoreQuotation = true;
 			}
@@ -640,8 +639,7 @@ namespace DocDiff
 		/// </summary>
 		private void IgnoreRefCheckBox_CheckChanged(object sender, RoutedEventArgs e)
 		{
-			var check = this.IgnoreRefCheckBox;
-			if (check.IsChecked == true)
+			if (IgnoreRefCheckBox.IsChecked == true)
 			{
 				m_opts.IgnoreReference = true;
 			}
